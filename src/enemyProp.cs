@@ -1,0 +1,330 @@
+using Array = UnityScript.Lang.Array;
+using Boo.Lang.Runtime;
+using UnityEngine;
+using System;
+
+/// <summary>
+/// Patrols tiles listed by name in movingLog, separated by ':', looping from the last back to the
+/// first.
+/// </summary>
+[Serializable]
+public class enemyProp : MonoBehaviour
+{
+    public Array movingList;
+
+    public string movingLog;
+
+    private float speed;
+
+    private int targetTileNum;
+
+    private rayCasting rc;
+
+    private Animator anim;
+
+    private int currentMovingOrder;
+
+    private GameObject animObj;
+
+    private GameObject shadowObj;
+
+    private poolSystem pObjects;
+
+    private BoxCollider2D collObj;
+
+    public enemyProp()
+    {
+        speed = 0.01f;
+        movingList = new Array();
+        // Starts at index 1, heading to the second tile; Start reads this index, so the list needs
+        // at least two entries.
+        currentMovingOrder = 1;
+    }
+
+    public virtual void Start()
+    {
+        animObj = ((Transform) transform.FindChild("enemyAni")).gameObject;
+        shadowObj = ((Transform) transform.FindChild("characterShadow")).gameObject;
+        collObj = (BoxCollider2D) ((Transform) transform).GetComponent("BoxCollider2D");
+        anim = (Animator) animObj.GetComponent("Animator");
+        rc = (rayCasting) ((Transform) transform).GetComponent("rayCasting");
+        // Names are resolved with GameObject.Find, so the listed tiles must be active in the
+        // scene.
+        movingList = logToArray(movingLog);
+        GameObject poolObject = GameObject.Find("Pool");
+        pObjects = (poolSystem) poolObject.GetComponent("poolSystem");
+        moveUpdate();
+        object o = movingList[currentMovingOrder];
+        if (!(o is GameObject))
+        {
+            o = RuntimeServices.Coerce(o, typeof(GameObject));
+        }
+        GameObject currentTileObject = (GameObject) o;
+        tileProperties tProp = (tileProperties)
+            currentTileObject.GetComponent("tileProperties");
+        StartCoroutine_Auto(UpdateRotation(tProp.getTileCenter()));
+    }
+
+    public virtual void Update()
+    {
+        moveUpdate();
+        UpdateSortingLayer();
+    }
+
+    public virtual void moveUpdate()
+    {
+        // A route of fewer than two tiles leaves the enemy still.
+        if (movingList.length < 2)
+        {
+            return;
+        }
+        object o = movingList[currentMovingOrder];
+        if (!(o is GameObject))
+        {
+            o = RuntimeServices.Coerce(o, typeof(GameObject));
+        }
+        GameObject currentTileObject = (GameObject) o;
+        tileProperties tProp = (tileProperties)
+            currentTileObject.GetComponent("tileProperties");
+        Vector2 direction = tProp.getTileCenter() - (Vector2) transform.position;
+        direction = direction.normalized;
+        // Moves a fixed 0.01 units per frame, so speed depends on frame rate.
+        transform.position = transform.position + (Vector3) (speed * direction);
+        float distance = Vector2.Distance((Vector2) transform.position, tProp.getTileCenter());
+        // Snaps to the tile center once closer than one step, so it never overshoots.
+        if (!(distance >= speed))
+        {
+            transform.position = (Vector3) tProp.getTileCenter();
+            currentMovingOrder++;
+            if (currentMovingOrder >= movingList.length)
+            {
+                // Wraps to index 0 after the last tile, making the route a closed loop.
+                currentMovingOrder = 0;
+            }
+            object o2 = movingList[currentMovingOrder];
+            if (!(o2 is GameObject))
+            {
+                o2 = RuntimeServices.Coerce(o2, typeof(GameObject));
+            }
+            currentTileObject = (GameObject) o2;
+            tProp = (tileProperties) currentTileObject.GetComponent("tileProperties");
+            StartCoroutine_Auto(UpdateRotation(tProp.getTileCenter()));
+        }
+    }
+
+    public virtual void Die()
+    {
+        GameObject newObj = pObjects.getPoolObject("EnemyParticles");
+        newObj.SetActive(true);
+        newObj.transform.position = transform.position;
+        // Particles are drawn at order 30000, above the tiles.
+        newObj.renderer.sortingOrder = 30000;
+        gameObject.SetActive(false);
+    }
+
+    public virtual void UpdateSortingLayer()
+    {
+        Vector2 dir = -Vector2.up;
+        // Casts from just below the collider, offset by its width plus 0.1, onto layer 8 to find
+        // the tile underneath.
+        float len = collObj.size.x + 0.1f;
+        var pos = (Vector2) (transform.position + (Vector3) (len * dir));
+        var hit = rc.newRayCast(pos, dir, 0.1f, (LayerMask) 256);
+        if (hit.collider != null)
+        {
+            // Sprite sits two above the tile under it and the shadow one above, so the shadow
+            // stays between.
+            animObj.renderer.sortingOrder =
+                ((Component) hit.collider).gameObject.renderer.sortingOrder + 2;
+            shadowObj.renderer.sortingOrder = animObj.renderer.sortingOrder - 1;
+        }
+    }
+
+    public virtual GameObject GetCurrentTile()
+    {
+        Vector2 dir = -Vector2.up;
+        var pos = (Vector2) transform.position;
+        var hit = rc.newRayCast(pos, dir, 0.1f, (LayerMask) 256);
+        if (hit.collider != null)
+        {
+            return ((Component) hit.collider).gameObject;
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// Picks direction 1 or 2 for vertical moves and 0 for horizontal, mirroring with x scale for
+    /// left moves.
+    /// </summary>
+    public virtual System.Collections.IEnumerator UpdateRotation(Vector2 targetPos)
+    {
+        Vector2 dist = targetPos - (Vector2) transform.position;
+        // Equal |x| and |y| fall through both tests and leave the animation unchanged.
+        if (!(Mathf.Abs(dist.x) >= Mathf.Abs(dist.y)))
+        {
+            if (!(dist.y >= 0))
+            {
+                anim.SetInteger("direction", 2);
+                yield return new WaitForSeconds(0);
+            }
+            else
+            {
+                anim.SetInteger("direction", 1);
+                yield return new WaitForSeconds(0);
+            }
+            Vector3 localScale = transform.localScale;
+            localScale.x = 1;
+            transform.localScale = localScale;
+        }
+        else
+        {
+            if (!(Mathf.Abs(dist.x) <= Mathf.Abs(dist.y)))
+            {
+                anim.SetInteger("direction", 0);
+                if (!(dist.x >= 0))
+                {
+                    Vector3 localScale2 = transform.localScale;
+                    localScale2.x = -1;
+                    transform.localScale = localScale2;
+                    yield return new WaitForSeconds(0);
+                }
+                else
+                {
+                    if (!(dist.x <= 0))
+                    {
+                        Vector3 localScale3 = transform.localScale;
+                        localScale3.x = 1;
+                        transform.localScale = localScale3;
+                        yield return new WaitForSeconds(0);
+                    }
+                }
+            }
+        }
+    }
+
+    public virtual void AddObjectMoveList(GameObject obj)
+    {
+        // Appends ":" + name; with an empty log the result starts with ':' and yields an empty
+        // first name.
+        movingLog = RuntimeServices.op_Addition(
+            movingLog, RuntimeServices.op_Addition(":", obj.name));
+    }
+
+    public virtual void RemoveObjectMoveList(GameObject obj)
+    {
+        movingList = logToArray(movingLog);
+        for (int i = 0; i < movingList.length; i++)
+        {
+            object o = movingList[i];
+            if (!(o is GameObject))
+            {
+                o = RuntimeServices.Coerce(o, typeof(GameObject));
+            }
+            GameObject currentObj = (GameObject) o;
+            // Removes every tile with the matching name.
+            if (currentObj.name == obj.name)
+            {
+                ((System.Collections.CollectionBase) movingList).RemoveAt(i);
+            }
+        }
+        movingLog = arrayToLog(movingList);
+    }
+
+    public virtual void clearMoveList()
+    {
+        movingList = logToArray(movingLog);
+        // Keeps only the first tile, the route start.
+        movingList = new Array(new object[] { movingList[0] });
+        movingLog = arrayToLog(movingList);
+    }
+
+    public virtual void updateGuideLines()
+    {
+        movingList = logToArray(movingLog);
+        // Draws the route edges in the editor, including the closing edge from last back to first.
+        if (movingList.length > 1)
+        {
+            GameObject firsObj = null;
+            GameObject secObj = null;
+            Vector2 first = default(Vector2);
+            Vector2 second = default(Vector2);
+            for (int i = 1; i < movingList.length; i++)
+            {
+                object o = movingList[i - 1];
+                if (!(o is GameObject))
+                {
+                    o = RuntimeServices.Coerce(o, typeof(GameObject));
+                }
+                firsObj = (GameObject) o;
+                object o2 = movingList[i];
+                if (!(o2 is GameObject))
+                {
+                    o2 = RuntimeServices.Coerce(o2, typeof(GameObject));
+                }
+                secObj = (GameObject) o2;
+                first = (Vector2) firsObj.transform.position;
+                second = (Vector2) secObj.transform.position;
+                Gizmos.color = Color.red;
+                Gizmos.DrawLine(first, second);
+            }
+            object o3 = movingList[movingList.length - 1];
+            if (!(o3 is GameObject))
+            {
+                o3 = RuntimeServices.Coerce(o3, typeof(GameObject));
+            }
+            firsObj = (GameObject) o3;
+            object o4 = movingList[0];
+            if (!(o4 is GameObject))
+            {
+                o4 = RuntimeServices.Coerce(o4, typeof(GameObject));
+            }
+            secObj = (GameObject) o4;
+            first = (Vector2) firsObj.transform.position;
+            second = (Vector2) secObj.transform.position;
+            Gizmos.DrawLine(first, second);
+        }
+    }
+
+    public virtual void OnDrawGizmos()
+    {
+        updateGuideLines();
+    }
+
+    public virtual Array logToArray(string log)
+    {
+        // Splits on ':' only.
+        var logArray = (Array) (System.Array) log.Split(new[] { ":"[0] });
+        var newArray = new Array();
+        for (int i = 0; i < logArray.length; i++)
+        {
+            Array array = newArray;
+            object o = logArray[i];
+            if (!(o is string))
+            {
+                o = RuntimeServices.Coerce(o, typeof(string));
+            }
+            array.push(GameObject.Find((string) o));
+        }
+        return newArray;
+    }
+
+    public virtual string arrayToLog(Array arr)
+    {
+        var getArrayItems = new Array();
+        for (int i = 0; i < arr.length; i++)
+        {
+            object o = arr[i];
+            if (!(o is GameObject))
+            {
+                o = RuntimeServices.Coerce(o, typeof(GameObject));
+            }
+            GameObject currentObj = (GameObject) o;
+            getArrayItems.push(currentObj.name);
+        }
+        return getArrayItems.join(":");
+    }
+
+    public virtual void Main()
+    {
+    }
+}

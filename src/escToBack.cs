@@ -1,0 +1,45 @@
+using Boo.Lang.Runtime;
+using UnityEngine;
+using System;
+
+/// <summary>
+/// Back key returns to the previous scene in build order after the fade.
+/// </summary>
+[Serializable]
+public class escToBack : MonoBehaviour
+{
+    public escToBack()
+    {
+    }
+
+    public virtual void Start()
+    {
+    }
+
+    public virtual void Update()
+    {
+        bool turn = true;
+        // GetKey fires every frame the key is held, so the coroutine may be started more than
+        // once.
+        if (onPressEsc() == turn)
+        {
+            StartCoroutine_Auto(GoBackScene());
+        }
+    }
+
+    public virtual bool onPressEsc()
+    {
+        return (Input.GetKey(KeyCode.Escape) ? 1 : 0) != 0;
+    }
+
+    public virtual System.Collections.IEnumerator GoBackScene()
+    {
+        float wTime = ScreenFader.FadeOut();
+        yield return new WaitForSeconds(wTime);
+        Application.LoadLevel(Application.loadedLevel - 1);
+    }
+
+    public virtual void Main()
+    {
+    }
+}

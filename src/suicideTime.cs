@@ -1,0 +1,38 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class suicideTime : MonoBehaviour
+{
+	public float lifeTime;
+	private float currentTime;
+	
+	public suicideTime()
+	{
+		lifeTime = 3;
+	}
+	
+	virtual public void Start()
+	{
+	}
+	
+	virtual public void Update()
+	{
+		bool activeFlag = true;
+		if (gameObject.activeInHierarchy == activeFlag)
+		{
+			currentTime += Time.deltaTime;
+		}
+		// Deactivates once the time goes past lifeTime. The timer is reset so the object counts
+		// again from zero when reactivated.
+		if (!(currentTime <= lifeTime))
+		{
+			gameObject.SetActive(false);
+			currentTime = 0;
+		}
+	}
+	
+	virtual public void Main()
+	{
+	}
+}

@@ -1,0 +1,276 @@
+using System;
+using System.Collections;
+using UnityEngine;
+using Boo.Lang.Runtime;
+
+[Serializable]
+public class tileProperties : MonoBehaviour
+{
+	private int selectedTeleportIndex;
+	private int doorRotMode;
+	
+	virtual public void Start()
+	{
+	}
+	
+	virtual public void Update()
+	{
+	}
+	
+	virtual public void SetPlayerTile()
+	{
+		// The player is looked up by name, so only one exists; later calls just move it.
+		GameObject player = GameObject.Find("Player");
+		if (player != null)
+		{
+			player.transform.position = (Vector3)getTileCenter();
+		}
+		else
+		{
+			// The name is set after creation so the next Find above reuses this instance.
+			player = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Player"), transform.position, Quaternion.identity);
+			player.transform.position = (Vector3)getTileCenter();
+			player.name = "Player";
+			GameObject ani = ((Transform)player.transform.FindChild("playerAni")).gameObject;
+			GameObject shadow = ((Transform)player.transform.FindChild("characterShadow")).gameObject;
+			// The character draws above the tile and the shadow sits between them.
+			ani.renderer.sortingOrder = renderer.sortingOrder + 2;
+			shadow.renderer.sortingOrder = ani.renderer.sortingOrder - 1;
+		}
+	}
+	
+	virtual public void SetWallTile()
+	{
+		GameObject wall = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Wall"), transform.position, Quaternion.identity);
+		wall.transform.position = (Vector3)getTileCenter();
+		// Small upward nudge on top of the tile-center offset, matched for boxes below.
+		float num0 = wall.transform.position.y + 0.018f;
+		Vector3 position = wall.transform.position;
+		float num;
+		position.y = num = num0;
+		Vector3 vector;
+		wall.transform.position = vector = position;
+		// Draws one step above the tile it stands on.
+		wall.renderer.sortingOrder = renderer.sortingOrder + 1;
+		addProductInfo(wall, "Wall");
+	}
+	
+	virtual public void SetWoodenBoxTile()
+	{
+		GameObject box = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("WoodenBox"), transform.position, Quaternion.identity);
+		box.transform.position = (Vector3)getTileCenter();
+		float num0 = box.transform.position.y + 0.018f;
+		Vector3 position = box.transform.position;
+		float num;
+		position.y = num = num0;
+		Vector3 vector;
+		box.transform.position = vector = position;
+		box.renderer.sortingOrder = renderer.sortingOrder + 1;
+		addProductInfo(box, "WoodenBox");
+	}
+	
+	virtual public void SetExitHomeTile()
+	{
+		GameObject home = GameObject.Find("ExitHome");
+		Vector2 vector = getTileCenter();
+		// The exit is anchored at the tile's top edge, not its center.
+		vector.y = renderer.bounds.max.y;
+		if (home != null)
+		{
+			home.transform.position = (Vector3)vector;
+		}
+		else
+		{
+			home = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("ExitHome"), (Vector3)vector, Quaternion.identity);
+			home.name = "ExitHome";
+			home.transform.position = (Vector3)vector;
+		}
+	}
+	
+	virtual public void SetEnemy01Tile()
+	{
+		GameObject enemy = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Enemy01"), transform.position, Quaternion.identity);
+		enemy.transform.position = (Vector3)getTileCenter();
+		enemy.name = "Enemy01";
+		enemyProp prop = (enemyProp)enemy.GetComponent("enemyProp");
+		// The enemy is given the name of the tile it was placed on.
+		prop.movingLog = gameObject.name;
+		GameObject ani = ((Transform)enemy.transform.FindChild("enemyAni")).gameObject;
+		GameObject shadow = ((Transform)enemy.transform.FindChild("characterShadow")).gameObject;
+		ani.renderer.sortingOrder = renderer.sortingOrder + 2;
+		shadow.renderer.sortingOrder = ani.renderer.sortingOrder - 1;
+	}
+	
+	virtual public void SetTrapTile()
+	{
+		// Traps are gathered under one parent object, which is created on first use.
+		GameObject allFolder = GameObject.Find("AllTraps");
+		if (allFolder == null)
+		{
+			allFolder = new GameObject();
+			allFolder.name = "AllTraps";
+		}
+		GameObject trapTile = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("TrapTile"), transform.position, Quaternion.identity);
+		trapTile.transform.position = (Vector3)getTileCenter();
+		float num0 = trapTile.transform.position.y + 0.068f;
+		Vector3 position = trapTile.transform.position;
+		float num;
+		position.y = num = num0;
+		Vector3 vector;
+		trapTile.transform.position = vector = position;
+		trapTile.transform.parent = allFolder.transform;
+		trapTile.renderer.sortingOrder = renderer.sortingOrder + 1;
+		addProductInfo(trapTile, "TrapTile");
+	}
+	
+	virtual public void SetTrapButtonTile()
+	{
+		// Like the player, the button is found by name, so placing it again moves the one button.
+		GameObject button = GameObject.Find("TrapButtonTile");
+		if (button != null)
+		{
+			button.transform.position = (Vector3)getTileCenter();
+			button.renderer.sortingOrder = renderer.sortingOrder + 1;
+		}
+		else
+		{
+			button = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("TrapButtonTile"), transform.position, Quaternion.identity);
+			button.transform.position = (Vector3)getTileCenter();
+			button.name = "TrapButtonTile";
+			button.renderer.sortingOrder = renderer.sortingOrder + 1;
+			addProductInfo(button, "TrapButtonTile");
+		}
+	}
+	
+	virtual public void SetTeleportTile()
+	{
+		GameObject allFolder = GameObject.Find("AllTeleports");
+		if (allFolder == null)
+		{
+			allFolder = new GameObject();
+			allFolder.name = "AllTeleports";
+		}
+		GameObject newItem = null;
+		// Once two teleports exist, a third placement clears them all and starts a new pair.
+		if (allFolder.transform.childCount > 1)
+		{
+			UnityScript.Lang.Array array = new UnityScript.Lang.Array();
+			IEnumerator enumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(allFolder.transform);
+			while (enumerator.MoveNext())
+			{
+				object current = enumerator.Current;
+				if (!(current is Transform))
+				{
+					current = RuntimeServices.Coerce(current, typeof(Transform));
+				}
+				Transform t = (Transform)current;
+				array.push(((Component)t).gameObject);
+				UnityScript.Lang.UnityRuntimeServices.Update(enumerator, (object)t);
+			}
+			for (int index = 0; index < array.length; index++)
+			{
+				object element = array[index];
+				if (!(element is GameObject))
+				{
+					element = RuntimeServices.Coerce(element, typeof(GameObject));
+				}
+				GameObject obj = (GameObject)element;
+				// Immediate destruction is needed so childCount is already zero when the new
+				// teleport is named below.
+				UnityEngine.Object.DestroyImmediate(obj, true);
+			}
+		}
+		newItem = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Teleport"), transform.position, Quaternion.identity);
+		// Numbered before it is parented, so the first one is Teleport1.
+		newItem.name = RuntimeServices.op_Addition("Teleport", allFolder.transform.childCount + 1);
+		newItem.transform.parent = allFolder.transform;
+		newItem.transform.position = (Vector3)getTileCenter();
+		float num0 = newItem.transform.position.y + -0.033537f;
+		Vector3 position = newItem.transform.position;
+		float num;
+		position.y = num = num0;
+		Vector3 vector;
+		newItem.transform.position = vector = position;
+		newItem.renderer.sortingOrder = renderer.sortingOrder + 1;
+		addProductInfo(newItem, "Teleport");
+	}
+	
+	virtual public void SetStarTile()
+	{
+		GameObject allFolder = GameObject.Find("AllStars");
+		if (allFolder == null)
+		{
+			allFolder = new GameObject();
+			allFolder.name = "AllStars";
+		}
+		GameObject newItem = null;
+		// Stars allow three; a fourth placement clears the set.
+		if (allFolder.transform.childCount > 2)
+		{
+			UnityScript.Lang.Array array = new UnityScript.Lang.Array();
+			IEnumerator enumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(allFolder.transform);
+			while (enumerator.MoveNext())
+			{
+				object current = enumerator.Current;
+				if (!(current is Transform))
+				{
+					current = RuntimeServices.Coerce(current, typeof(Transform));
+				}
+				Transform t = (Transform)current;
+				array.push(((Component)t).gameObject);
+				UnityScript.Lang.UnityRuntimeServices.Update(enumerator, (object)t);
+			}
+			for (int index = 0; index < array.length; index++)
+			{
+				object element = array[index];
+				if (!(element is GameObject))
+				{
+					element = RuntimeServices.Coerce(element, typeof(GameObject));
+				}
+				GameObject obj = (GameObject)element;
+				UnityEngine.Object.DestroyImmediate(obj, true);
+			}
+		}
+		newItem = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Star"), transform.position, Quaternion.identity);
+		newItem.name = RuntimeServices.op_Addition("Star", allFolder.transform.childCount + 1);
+		newItem.transform.parent = allFolder.transform;
+		newItem.transform.position = (Vector3)getTileCenter();
+		float num0 = newItem.transform.position.y + -0.033537f;
+		Vector3 position = newItem.transform.position;
+		float num;
+		position.y = num = num0;
+		Vector3 vector;
+		newItem.transform.position = vector = position;
+		((Transform)newItem.transform.FindChild("star")).gameObject.renderer.sortingOrder = renderer.sortingOrder + 3;
+		((Transform)newItem.transform.FindChild("star_light")).gameObject.renderer.sortingOrder = renderer.sortingOrder + 2;
+		((Transform)newItem.transform.FindChild("characterShadow")).gameObject.renderer.sortingOrder = renderer.sortingOrder + 1;
+		addProductInfo(newItem, "Star");
+	}
+	
+	virtual public Vector2 getTileCenter()
+	{
+		Vector2 vector;
+		vector = default(Vector2);
+		vector = (Vector2)transform.position;
+		// Objects are placed 0.035 units above the tile's pivot.
+		vector.y = vector.y + 0.035f;
+		return vector;
+	}
+	
+	virtual public void addProductInfo(GameObject obj, string name)
+	{
+		productInfo prop = (productInfo)obj.GetComponent("productInfo");
+		if (prop == null)
+		{
+			prop = ((productInfo)obj.AddComponent("productInfo"));
+		}
+		// Records the source tile and prefab name, reusing an existing productInfo if one is
+		// present.
+		prop.tile = gameObject;
+		prop.originalName = name;
+	}
+	
+	virtual public void Main()
+	{
+	}
+}
