@@ -131,6 +131,10 @@ public static class Commands
         foreach (Component component in Host.componentsOf(go))
         {
             print("  " + component.GetType().Name);
+            if (component is Animator animator)
+            {
+                print("    parameters = " + Text(Host.parameters(animator)));
+            }
             for (Type type = component.GetType(); type != typeof(Component) && type != typeof(Behaviour) && type != typeof(MonoBehaviour); type = type.BaseType)
             {
                 BindingFlags flags = BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly;

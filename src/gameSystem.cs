@@ -82,20 +82,14 @@ public class gameSystem : MonoBehaviour
     /// </summary>
     public virtual System.Collections.IEnumerator OpenFinishPopup()
     {
-        string levelKey = RuntimeServices.op_Addition(
-            RuntimeServices.op_Addition(
-                RuntimeServices.op_Addition("s", buttonInput.currentStage), "l"),
-            buttonInput.currentLevel);
+        string levelKey = LevelKey(buttonInput.currentLevel);
         if (!PlayerPrefs.HasKey(levelKey) || PlayerPrefs.GetInt(levelKey) < starCount)
         {
             PlayerPrefs.SetInt(levelKey, starCount);
         }
         if (buttonInput.currentLevel < buttonInput.stageLevelCount)
         {
-            string nextKey = RuntimeServices.op_Addition(
-                RuntimeServices.op_Addition(
-                    RuntimeServices.op_Addition("s", buttonInput.currentStage), "l"),
-                buttonInput.currentLevel + 1);
+            string nextKey = LevelKey(buttonInput.currentLevel + 1);
             if (!PlayerPrefs.HasKey(nextKey))
             {
                 PlayerPrefs.SetInt(nextKey, 0);
@@ -107,6 +101,17 @@ public class gameSystem : MonoBehaviour
         }
         bInput.OpenPopup("FinishPopup");
         yield break;
+    }
+
+    /// <summary>
+    /// The saved entry of a level of the current stage, as levelButtonProp reads it.
+    /// </summary>
+    public virtual string LevelKey(int level)
+    {
+        return RuntimeServices.op_Addition(
+            RuntimeServices.op_Addition(
+                RuntimeServices.op_Addition("s", buttonInput.currentStage), "l"),
+            level);
     }
 
     public virtual void Main()

@@ -1,7 +1,6 @@
 // Stand-in for Unity 4's UnityEngine (not the real engine): engine services and plain components.
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Linq;
 
@@ -10,8 +9,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime => 1 / 60f;
-        public static float time => (float)(frameCount / 60.0);
-        public static int frameCount { get; internal set; }
+        internal static int frameCount;
     }
 
     public static class Physics2D
@@ -120,25 +118,16 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, object> values = new Dictionary<string, object>();
-
-        public IDictionary<string, object> parameters => new ReadOnlyDictionary<string, object>(values);
+        internal readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
         public bool GetBool(string name) => values.TryGetValue(name, out var v) && v is true;
         public void SetBool(string name, bool value) => values[name] = value;
-        public int GetInteger(string name) => values.TryGetValue(name, out var v) && v is int i ? i : 0;
         public void SetInteger(string name, int value) => values[name] = value;
     }
 
     public class AudioClip : Object
     {
-        public float length;
-
-        public AudioClip(string name = "", float length = 0)
-        {
-            this.name = name;
-            this.length = length;
-        }
+        internal float length;
     }
 
     // Plays from Play until Stop, or unless looping until the clip's length (at least the frame it started in).

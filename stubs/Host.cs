@@ -39,6 +39,8 @@ namespace UnityEngine
 
         public static IEnumerable<Component> componentsOf(GameObject g) => g.components.ToArray();
 
+        public static IReadOnlyDictionary<string, object> parameters(Animator animator) => animator.values;
+
         public static void AddScene(string name, Action build) => scenes.Add((name, build));
 
         public static void AddResource(string path, Object asset)

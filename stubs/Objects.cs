@@ -139,7 +139,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public Renderer renderer => Get<Renderer>();
         public ParticleSystem particleSystem => Get<ParticleSystem>();
-        public bool activeSelf => self;
         public bool activeInHierarchy => self && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
 
         public void SetActive(bool value) => self = value;

@@ -32,10 +32,10 @@ public class LevelSelectTests : Play
         Assert.False(Get<levelButtonProp>("s1l1").locked);
         Assert.True(PlayerPrefs.HasKey("s1l1"));
         Assert.False(Get<levelButtonProp>("s1l2").locked);
-        Assert.Equal(3, ((Animator) Find("s1l2").transform.FindChild("levelButtonSprite").GetComponent("Animator")).GetInteger("mode"));
+        Assert.Equal(3, Host.parameters(((Animator) Find("s1l2").transform.FindChild("levelButtonSprite").GetComponent("Animator")))["mode"]);
         Assert.True(Get<levelButtonProp>("s1l3").locked);
         Assert.True(Anim("s1l3").GetBool("locked"));
-        Assert.False(Find("s1l3").transform.FindChild("levelNum").gameObject.activeSelf);
+        Assert.False(Find("s1l3").transform.FindChild("levelNum").gameObject.activeInHierarchy);
         Run("tap s1l3", "wait 60");
         Assert.Equal("stage1", Application.loadedLevelName);
         Run("tap s1l2", "wait 60");

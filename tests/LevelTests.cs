@@ -42,7 +42,7 @@ public class LevelTests : Play
         Assert.Null(Find("Star2"));
         Assert.True(Anim("TopBarStar1").GetBool("filled"));
         Assert.False(Anim("TopBarStar2").GetBool("filled"));
-        Assert.True(Find("StarParticles").activeSelf);
+        Assert.True(Find("StarParticles").activeInHierarchy);
     }
 
     [Fact]
@@ -52,7 +52,7 @@ public class LevelTests : Play
         Assert.NotNull(Find("WoodenBox(Clone)"));
         Run("swipe left", "wait 60");
         Assert.Null(Find("WoodenBox(Clone)"));
-        Assert.True(Find("WoodParticles").activeSelf);
+        Assert.True(Find("WoodParticles").activeInHierarchy);
         At("tile_1_4");
     }
 
@@ -82,7 +82,7 @@ public class LevelTests : Play
         Run("swipe right", "wait 30");
         Assert.True(gameSystem.pause);
         Assert.Equal(new Vector2(3000, 2000), Pos("Player"));
-        Assert.True(Find("PlayerParticles").activeSelf);
+        Assert.True(Find("PlayerParticles").activeInHierarchy);
         Run("wait 90");
         Assert.True(Shown("GameOverPopup"));
     }
@@ -91,9 +91,9 @@ public class LevelTests : Play
     public void EnemiesWalkTheirRouteAndKillOnTouch()
     {
         Level(3);
-        Assert.Equal(2, Anim("enemyAni").GetInteger("direction"));
+        Assert.Equal(2, Host.parameters(Anim("enemyAni"))["direction"]);
         Assert.True(Reaches("tile_7_4", "Enemy01", 130));
-        Assert.Equal(1, Anim("enemyAni").GetInteger("direction"));
+        Assert.Equal(1, Host.parameters(Anim("enemyAni"))["direction"]);
         Assert.True(Reaches("tile_7_2", "Enemy01", 130));
         Run("swipe right", "wait 130");
         Assert.True(gameSystem.pause);
@@ -215,9 +215,11 @@ public class LevelTests : Play
         Assert.Equal(7, pool.objects.length);
         Assert.Same(Find("Pool").transform, second.transform.parent);
         Run("wait 62");
-        Assert.False(first.activeSelf);
-        Assert.False(second.activeSelf);
+        Assert.False(first.activeInHierarchy);
+        Assert.False(second.activeInHierarchy);
         Assert.Same(first, pool.getPoolObject("SmokeParticles"));
+        Run("wait 1");
+        Assert.True(first.activeInHierarchy);
         Assert.Null(pool.getPoolObject("Missing"));
         Assert.Contains(log, line => line.Contains("'Missing'"));
     }
