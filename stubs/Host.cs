@@ -56,8 +56,6 @@ namespace UnityEngine
             foreach (var child in g.transform.children) MakeAsset(child.gameObject);
         }
 
-        public static Vector3 worldToScreen(Vector3 p) => Camera.main.WorldToScreenPoint(p);
-
         public static void drawGizmos()
         {
             gizmoLines.Clear();
@@ -71,7 +69,6 @@ namespace UnityEngine
             {
                 inFrame = true;
                 frame++;
-                FinishLoad();
                 Input.touches = touches.ToList();
                 Input.keys = new HashSet<KeyCode>(keys);
                 var live = new List<MonoBehaviour>();
