@@ -225,6 +225,7 @@ public class enemyProp : MonoBehaviour
             if (currentObj.name == obj.name)
             {
                 ((System.Collections.CollectionBase) movingList).RemoveAt(i);
+                i--;
             }
         }
         movingLog = arrayToLog(movingList);

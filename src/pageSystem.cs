@@ -54,8 +54,7 @@ using UnityEngine;
 		
 		//If Max page is over 1, go to last page. if not, you will don't know last page was completed.
 		if(maxPage > 1) {
-			// Can exceed totalPage when maxPage equals totalPage.
-			currentPage = Mathf.FloorToInt(maxPage)+1;
+			currentPage = Mathf.Min(Mathf.FloorToInt(maxPage)+1, totalPage);
         	rInfo.text = currentPage*pageLevelCount+"/"+totalLevel;
 		}
 	}

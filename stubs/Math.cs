@@ -141,6 +141,7 @@ namespace UnityEngine
         public static float Clamp01(float value) => Clamp(value, 0, 1);
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
         public static int FloorToInt(float f) => (int)Math.Floor(f);
+        public static int Min(int a, int b) => Math.Min(a, b);
         public static float Abs(float f) => Math.Abs(f);
     }
 

@@ -50,6 +50,10 @@ public class EditorTests : Play
         Assert.Equal(Pos("tile_7_2"), (Vector2) Host.gizmoLines[2].to);
         enemy.RemoveObjectMoveList(Find("tile_7_4"));
         Assert.Equal("tile_7_2:tile_1_2", enemy.movingLog);
+        enemy.AddObjectMoveList(Find("tile_1_2"));
+        enemy.AddObjectMoveList(Find("tile_7_4"));
+        enemy.RemoveObjectMoveList(Find("tile_1_2"));
+        Assert.Equal("tile_7_2:tile_7_4", enemy.movingLog);
         enemy.clearMoveList();
         Assert.Equal("tile_7_2", enemy.movingLog);
     }

@@ -73,5 +73,10 @@ public class LevelSelectTests : Play
         PlayerPrefs.SetInt("maxCompleteLevel", 45);
         Load("stage1");
         Assert.Equal("60/60", ((TextMesh) Find("resultInfo").GetComponent("TextMesh")).text);
+        PlayerPrefs.SetInt("maxCompleteLevel", 60);
+        Load("stage1");
+        Assert.Equal("60/60", ((TextMesh) Find("resultInfo").GetComponent("TextMesh")).text);
+        Host.step();
+        Assert.Equal(0.2f, ((SpriteRenderer) Find("ArrowRight").GetComponent("SpriteRenderer")).color.a);
     }
 }
