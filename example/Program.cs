@@ -48,7 +48,7 @@ public static class Commands
         }
     }
 
-    static void Frame(params Touch[] touches)
+    public static void Frame(params Touch[] touches)
     {
         Host.touches.Clear();
         Host.touches.AddRange(touches);

@@ -69,14 +69,14 @@ public class LevelSelectTests : Play
     {
         PlayerPrefs.SetInt("maxCompleteLevel", 30);
         Load("stage1");
-        Assert.Equal("30/60", ((TextMesh) Find("resultInfo").GetComponent("TextMesh")).text);
+        Assert.Equal("30/60", Get<TextMesh>("resultInfo").text);
         PlayerPrefs.SetInt("maxCompleteLevel", 45);
         Load("stage1");
-        Assert.Equal("60/60", ((TextMesh) Find("resultInfo").GetComponent("TextMesh")).text);
+        Assert.Equal("60/60", Get<TextMesh>("resultInfo").text);
         PlayerPrefs.SetInt("maxCompleteLevel", 60);
         Load("stage1");
-        Assert.Equal("60/60", ((TextMesh) Find("resultInfo").GetComponent("TextMesh")).text);
+        Assert.Equal("60/60", Get<TextMesh>("resultInfo").text);
         Host.step();
-        Assert.Equal(0.2f, ((SpriteRenderer) Find("ArrowRight").GetComponent("SpriteRenderer")).color.a);
+        Assert.Equal(0.2f, Get<SpriteRenderer>("ArrowRight").color.a);
     }
 }

@@ -8,12 +8,12 @@ public class LevelTests : Play
     public void SwipeSlidesTheBallToTheTileBeforeAWall()
     {
         Level(4);
-        Frame(new Touch { position = new Vector2(300, 512), phase = TouchPhase.Began });
-        Frame(new Touch { position = new Vector2(340, 512), deltaPosition = new Vector2(40, 0), phase = TouchPhase.Moved });
+        Commands.Frame(new Touch { position = new Vector2(300, 512), phase = TouchPhase.Began });
+        Commands.Frame(new Touch { position = new Vector2(340, 512), deltaPosition = new Vector2(40, 0), phase = TouchPhase.Moved });
         Assert.Equal(0.8f, Get<SpriteRenderer>("ControlArrow").color.a);
         Assert.Equal(0, Find("ControlArrow").transform.rotation.eulerAngles.z, 1);
-        Frame(new Touch { position = new Vector2(400, 512), deltaPosition = new Vector2(60, 0), phase = TouchPhase.Moved });
-        Frame(new Touch { position = new Vector2(400, 512), phase = TouchPhase.Ended });
+        Commands.Frame(new Touch { position = new Vector2(400, 512), deltaPosition = new Vector2(60, 0), phase = TouchPhase.Moved });
+        Commands.Frame(new Touch { position = new Vector2(400, 512), phase = TouchPhase.Ended });
         float shake = 0;
         for (int i = 0; i < 60; i++)
         {

@@ -122,12 +122,12 @@ public class MenuTests : Play
     public void TapCountsOnlyOnPressHoldAndReleaseOverOneButton()
     {
         Load("mainmenu");
-        Frame(Touch("configButton", TouchPhase.Began));
-        Frame(Touch("configButton", TouchPhase.Ended));
+        Commands.Frame(Touch("configButton", TouchPhase.Began));
+        Commands.Frame(Touch("configButton", TouchPhase.Ended));
         Assert.False(Anim("configButton").GetBool("Open"));
-        Frame(Touch("configButton", TouchPhase.Began));
-        Frame(Touch("configButton", TouchPhase.Stationary));
-        Frame(Touch("formatButton", TouchPhase.Ended));
+        Commands.Frame(Touch("configButton", TouchPhase.Began));
+        Commands.Frame(Touch("configButton", TouchPhase.Stationary));
+        Commands.Frame(Touch("formatButton", TouchPhase.Ended));
         Assert.False(Anim("configButton").GetBool("Open"));
         Assert.False(gameSystem.popupMode);
     }

@@ -64,7 +64,7 @@ public abstract class Play
 
     protected static void At(string tile, string name = "Player")
     {
-        Assert.True(Vector2.Distance(Get<tileProperties>(tile).getTileCenter(), Pos(name)) < 0.001f, name + " at " + Pos(name) + ", not on " + tile);
+        Assert.True(OnTile(tile, name), name + " at " + Pos(name) + ", not on " + tile);
     }
 
     protected static bool Reaches(string tile, string name, int frames)
@@ -72,7 +72,7 @@ public abstract class Play
         for (int i = 0; i < frames; i++)
         {
             Host.step();
-            if (Vector2.Distance(Get<tileProperties>(tile).getTileCenter(), Pos(name)) < 0.001f)
+            if (OnTile(tile, name))
             {
                 return true;
             }
@@ -80,18 +80,15 @@ public abstract class Play
         return false;
     }
 
+    static bool OnTile(string tile, string name)
+    {
+        return Vector2.Distance(Get<tileProperties>(tile).getTileCenter(), Pos(name)) < 0.001f;
+    }
+
     // A popup rests at y -10 and slides in to y -2.
     protected static bool Shown(string popup)
     {
         return Find(popup).transform.position.y > -4;
-    }
-
-    protected static void Frame(params Touch[] touches)
-    {
-        Host.touches.Clear();
-        Host.touches.AddRange(touches);
-        Host.step();
-        Host.touches.Clear();
     }
 
     protected static Touch Touch(string name, TouchPhase phase)
