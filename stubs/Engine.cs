@@ -1,7 +1,6 @@
 // Stand-in for Unity 4's UnityEngine (not the real engine): engine services and plain components.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 
 namespace UnityEngine
@@ -258,6 +257,6 @@ namespace UnityEngine
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
 
-        static string Text(object o) => o is null ? "Null" : Convert.ToString(o, CultureInfo.InvariantCulture);
+        static string Text(object o) => o is null ? "Null" : Boo.Lang.Runtime.RuntimeServices.Text(o);
     }
 }
