@@ -36,8 +36,7 @@ public class enemyProp : MonoBehaviour
     {
         speed = 0.01f;
         movingList = new Array();
-        // Starts at index 1, heading to the second tile; Start reads this index, so the list needs
-        // at least two entries.
+        // Starts at index 1, heading to the second tile.
         currentMovingOrder = 1;
     }
 
@@ -54,6 +53,10 @@ public class enemyProp : MonoBehaviour
         GameObject poolObject = GameObject.Find("Pool");
         pObjects = (poolSystem) poolObject.GetComponent("poolSystem");
         moveUpdate();
+        if (movingList.length < 2)
+        {
+            return;
+        }
         object o = movingList[currentMovingOrder];
         if (!(o is GameObject))
         {
@@ -204,9 +207,8 @@ public class enemyProp : MonoBehaviour
 
     public virtual void AddObjectMoveList(GameObject obj)
     {
-        // Appends ":" + name; with an empty log the result starts with ':' and yields an empty
-        // first name.
-        movingLog = RuntimeServices.op_Addition(
+        // Appends ":" + name; an empty log takes the name alone.
+        movingLog = string.IsNullOrEmpty(movingLog) ? obj.name : RuntimeServices.op_Addition(
             movingLog, RuntimeServices.op_Addition(":", obj.name));
     }
 

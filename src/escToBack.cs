@@ -19,8 +19,6 @@ public class escToBack : MonoBehaviour
     public virtual void Update()
     {
         bool turn = true;
-        // GetKey fires every frame the key is held, so the coroutine may be started more than
-        // once.
         if (onPressEsc() == turn)
         {
             StartCoroutine_Auto(GoBackScene());
@@ -29,7 +27,7 @@ public class escToBack : MonoBehaviour
 
     public virtual bool onPressEsc()
     {
-        return (Input.GetKey(KeyCode.Escape) ? 1 : 0) != 0;
+        return (Input.GetKeyDown(KeyCode.Escape) ? 1 : 0) != 0;
     }
 
     public virtual System.Collections.IEnumerator GoBackScene()

@@ -129,8 +129,8 @@ using System.Collections.Generic;
 				pageCount++; //next page
 			}
 		}
-		// A page counts only when all its rows are filled, so 60 levels at 5x6 give totalPage 2.
-		totalPage = pageCount; //set total page for page system
+		// A partly filled last page counts too, so 45 levels at 5x6 give totalPage 2.
+		totalPage = yLineNum > 1 ? pageCount+1 : pageCount; //set total page for page system
 	}
 
 	/// <summary>

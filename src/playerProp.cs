@@ -92,12 +92,12 @@ public class playerProp : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Builds a box centred on the camera, using the world position of the top-right screen corner
-	/// as its half-size offset; leaving the box ends the game.
+	/// Builds a box centred on the camera, using the top-right screen corner's offset from the
+	/// camera as its half-size; leaving the box ends the game.
 	/// </summary>
 	public virtual bool isPlayerInGame () {
 		Vector2 pos = transform.position;
-		Vector2 rightCorner = Camera.main.camera.ScreenToWorldPoint (new Vector2 (Screen.width, Screen.height));
+		Vector2 rightCorner = Camera.main.camera.ScreenToWorldPoint (new Vector2 (Screen.width, Screen.height)) - Camera.main.camera.transform.position;
 		
 		Vector2 leftBorder = new Vector2 (Camera.main.camera.transform.position.x+rightCorner.x, Camera.main.camera.transform.position.y+rightCorner.y); // Up-Right
 		Vector2 rightBorder = new Vector2 (Camera.main.camera.transform.position.x-rightCorner.x, Camera.main.camera.transform.position.y-rightCorner.y); // Down-Left

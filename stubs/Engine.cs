@@ -61,10 +61,12 @@ namespace UnityEngine
     {
         internal static List<Touch> touches = new List<Touch>();
         internal static HashSet<KeyCode> keys = new HashSet<KeyCode>();
+        internal static HashSet<KeyCode> lastKeys = keys;
 
         public static int touchCount => touches.Count;
         public static Touch GetTouch(int index) => touches[index];
         public static bool GetKey(KeyCode key) => keys.Contains(key);
+        public static bool GetKeyDown(KeyCode key) => keys.Contains(key) && !lastKeys.Contains(key);
     }
 
     public static class PlayerPrefs

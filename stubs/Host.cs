@@ -70,6 +70,7 @@ namespace UnityEngine
                 inFrame = true;
                 frame++;
                 Input.touches = touches.ToList();
+                Input.lastKeys = Input.keys;
                 Input.keys = new HashSet<KeyCode>(keys);
                 var live = new List<MonoBehaviour>();
                 foreach (var b in Behaviours())

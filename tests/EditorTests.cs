@@ -34,6 +34,8 @@ public class EditorTests : Play
         Assert.Single(Host.objects, o => o.name == "TrapButtonTile");
         Get<tileProperties>("tile_3_2").SetEnemy01Tile();
         Assert.Equal("tile_3_2", Get<enemyProp>("Enemy01").movingLog);
+        Host.step();
+        Assert.DoesNotContain(log, line => line.StartsWith("Error"));
     }
 
     [Fact]
@@ -56,6 +58,9 @@ public class EditorTests : Play
         Assert.Equal("tile_7_2:tile_7_4", enemy.movingLog);
         enemy.clearMoveList();
         Assert.Equal("tile_7_2", enemy.movingLog);
+        enemy.movingLog = "";
+        enemy.AddObjectMoveList(Find("tile_7_4"));
+        Assert.Equal("tile_7_4", enemy.movingLog);
     }
 
     [Fact]

@@ -20,8 +20,11 @@ public class LevelSelectTests : Play
         Assert.Equal(60, buttons.childCount);
         Host.editMode = true;
         editor.clearLevels();
-        Host.editMode = false;
         Assert.Equal(0, buttons.childCount);
+        editor.levelCount = 45;
+        editor.generateLevels();
+        Host.editMode = false;
+        Assert.Equal(2, editor.totalPage);
     }
 
     [Fact]

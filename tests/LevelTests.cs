@@ -154,6 +154,9 @@ public class LevelTests : Play
         Assert.Equal("s1l4", Application.loadedLevelName);
         Assert.False(gameSystem.pause);
         At("tile_4_4");
+        Find("Main Camera").transform.position += new Vector3(-2.5f, 0, 0);
+        Run("wait 2");
+        Assert.False(gameSystem.pause);
     }
 
     [Fact]

@@ -114,6 +114,12 @@ public class MenuTests : Play
         Assert.Equal("stage1", Application.loadedLevelName);
         Run("tap backButton", "wait 60");
         Assert.Equal("stagemenu", Application.loadedLevelName);
+        Run("tap stage1", "wait 60");
+        Host.keys.Add(KeyCode.Escape);
+        Run("wait 60");
+        Host.keys.Clear();
+        Run("wait 60");
+        Assert.Equal("stagemenu", Application.loadedLevelName);
         Run("key Escape", "wait 60");
         Assert.Equal("mainmenu", Application.loadedLevelName);
     }
