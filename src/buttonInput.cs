@@ -206,9 +206,8 @@ public class buttonInput : MonoBehaviour
 
     public virtual void OpenPopup(string popupName)
     {
-        bool turn = true;
         // A second open while a popup is showing is ignored.
-        if (gameSystem.popupMode == turn)
+        if (gameSystem.popupMode)
         {
             return;
         }
@@ -239,7 +238,6 @@ public class buttonInput : MonoBehaviour
     /// </summary>
     public virtual void OpenCloseButton(GameObject button)
     {
-        bool turn = true;
         Animator animator = (Animator) button.GetComponent("Animator");
         if (animator != null)
         {
@@ -249,7 +247,7 @@ public class buttonInput : MonoBehaviour
             }
             else
             {
-                if (animator.GetBool("Open") == turn)
+                if (animator.GetBool("Open"))
                 {
                     animator.SetBool("Open", false);
                 }
@@ -288,7 +286,7 @@ public class buttonInput : MonoBehaviour
         }
         modeState = PlayerPrefs.GetString(
             RuntimeServices.op_Addition(button.name, "ModeOn"));
-        bool modeBool = (modeState == "on" ? 1 : 0) != 0;
+        bool modeBool = modeState == "on";
         modeOnOffButton mOnOffButton = (modeOnOffButton)
             button.gameObject.GetComponent("modeOnOffButton");
         mOnOffButton.currentMode = modeBool;

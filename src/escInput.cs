@@ -27,8 +27,7 @@ public class escInput : MonoBehaviour
 
     public virtual void Update()
     {
-        bool turn = true;
-        if (onPressEsc() == turn)
+        if (onPressEsc())
         {
             OpenPopup(popupName);
         }
@@ -38,13 +37,12 @@ public class escInput : MonoBehaviour
     {
         // GetKey is true on every frame the key is held; the popupMode check keeps it from
         // reopening.
-        return (Input.GetKey(KeyCode.Escape) ? 1 : 0) != 0;
+        return Input.GetKey(KeyCode.Escape);
     }
 
     public virtual void OpenPopup(string popupName)
     {
-        bool turn = true;
-        if (gameSystem.popupMode == turn)
+        if (gameSystem.popupMode)
         {
             return;
         }

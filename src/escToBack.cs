@@ -18,8 +18,7 @@ public class escToBack : MonoBehaviour
 
     public virtual void Update()
     {
-        bool turn = true;
-        if (onPressEsc() == turn)
+        if (onPressEsc())
         {
             StartCoroutine_Auto(GoBackScene());
         }
@@ -27,7 +26,7 @@ public class escToBack : MonoBehaviour
 
     public virtual bool onPressEsc()
     {
-        return (Input.GetKeyDown(KeyCode.Escape) ? 1 : 0) != 0;
+        return Input.GetKeyDown(KeyCode.Escape);
     }
 
     public virtual System.Collections.IEnumerator GoBackScene()

@@ -14,8 +14,7 @@ public class lockTransforms : MonoBehaviour {
 	}
 	
 	public void Update () {
-		var enableLock = true;
-		if(lockAllTransforms == enableLock)
+		if(lockAllTransforms)
 		{
 			if(Application.isPlaying) //will not working, because it is in Editor
 			{

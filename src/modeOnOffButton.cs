@@ -33,7 +33,7 @@ using UnityEngine;
 			soundMode = PlayerPrefs.GetString("soundButtonModeOn");
 			Debug.Log(soundMode);
 			// Any stored value other than "on" counts as off.
-			var modeOn = (soundMode == "on")? true : false;
+			var modeOn = soundMode == "on";
 			currentMode = modeOn;
 			anim.SetBool("modeOn", modeOn);
 		}

@@ -51,8 +51,7 @@ public class playerProp : MonoBehaviour {
 	/// once play resumes.
 	/// </summary>
 	public virtual void Update () {
-		bool paused = true;
-		if (gameSystem.pause == paused) {
+		if (gameSystem.pause) {
 			gInput.resetValues();
 		}else {
 			if (!isPlayerInGame()) {
@@ -102,7 +101,7 @@ public class playerProp : MonoBehaviour {
 		Vector2 leftBorder = new Vector2 (Camera.main.camera.transform.position.x+rightCorner.x, Camera.main.camera.transform.position.y+rightCorner.y); // Up-Right
 		Vector2 rightBorder = new Vector2 (Camera.main.camera.transform.position.x-rightCorner.x, Camera.main.camera.transform.position.y-rightCorner.y); // Down-Left
 		
-		return (pos.x < rightBorder.x || pos.y < rightBorder.y || pos.x > leftBorder.x || pos.y > leftBorder.y) ? false : true;
+		return !(pos.x < rightBorder.x || pos.y < rightBorder.y || pos.x > leftBorder.x || pos.y > leftBorder.y);
 	}
 
 	public virtual void OnTriggerEnter2D (Collider2D col) {
@@ -435,15 +434,13 @@ public class playerProp : MonoBehaviour {
 		lastDirection=2;
 		}
 		var newScale=transform.localScale;
-		var sX=1;
-		newScale.x=sX;
+		newScale.x=1;
 		transform.localScale=newScale;
 		}else if(Mathf.Abs(dir.x)>Mathf.Abs(dir.y)){
 		anim.SetInteger("direction",1);
 		lastDirection=(dir.x>=0) ? 1 : 3;
 		var newScale=transform.localScale;
-		var sX=(dir.x>=0) ? 1 : -1;
-		newScale.x=sX;
+		newScale.x=(dir.x>=0) ? 1 : -1;
 		transform.localScale=newScale;
 		}
 	}

@@ -60,7 +60,7 @@ public class screenOverBlack : MonoBehaviour
 		if (boxColl != null)
 		{
 			// The collider is enabled only while the overlay is above 0.1 opacity.
-			boxColl.enabled = ((alpha <= 0.1f) ? false : true);
+			boxColl.enabled = alpha > 0.1f;
 		}
 		if (sr == null)
 		{
@@ -73,12 +73,9 @@ public class screenOverBlack : MonoBehaviour
 		alpha += fadeDir * speed * Time.deltaTime;
 		// The cap lets FadeInTo stop at partial opacity instead of full black.
 		alpha = Mathf.Clamp(alpha, 0f, maxLimit);
-		float num = alpha;
 		Color color = sr.color;
-		float num2;
-		color.a = num2 = num;
-		Color color2;
-		sr.color = color2 = color;
+		color.a = alpha;
+		sr.color = color;
 	}
 	
 	/// <summary>

@@ -18,8 +18,7 @@ public class suicideTime : MonoBehaviour
 	
 	virtual public void Update()
 	{
-		bool activeFlag = true;
-		if (gameObject.activeInHierarchy == activeFlag)
+		if (gameObject.activeInHierarchy)
 		{
 			currentTime += Time.deltaTime;
 		}

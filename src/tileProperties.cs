@@ -44,12 +44,9 @@ public class tileProperties : MonoBehaviour
 		GameObject wall = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Wall"), transform.position, Quaternion.identity);
 		wall.transform.position = (Vector3)getTileCenter();
 		// Small upward nudge on top of the tile-center offset, matched for boxes below.
-		float num0 = wall.transform.position.y + 0.018f;
 		Vector3 position = wall.transform.position;
-		float num;
-		position.y = num = num0;
-		Vector3 vector;
-		wall.transform.position = vector = position;
+		position.y += 0.018f;
+		wall.transform.position = position;
 		// Draws one step above the tile it stands on.
 		wall.renderer.sortingOrder = renderer.sortingOrder + 1;
 		addProductInfo(wall, "Wall");
@@ -59,12 +56,9 @@ public class tileProperties : MonoBehaviour
 	{
 		GameObject box = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("WoodenBox"), transform.position, Quaternion.identity);
 		box.transform.position = (Vector3)getTileCenter();
-		float num0 = box.transform.position.y + 0.018f;
 		Vector3 position = box.transform.position;
-		float num;
-		position.y = num = num0;
-		Vector3 vector;
-		box.transform.position = vector = position;
+		position.y += 0.018f;
+		box.transform.position = position;
 		box.renderer.sortingOrder = renderer.sortingOrder + 1;
 		addProductInfo(box, "WoodenBox");
 	}
@@ -112,12 +106,9 @@ public class tileProperties : MonoBehaviour
 		}
 		GameObject trapTile = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("TrapTile"), transform.position, Quaternion.identity);
 		trapTile.transform.position = (Vector3)getTileCenter();
-		float num0 = trapTile.transform.position.y + 0.068f;
 		Vector3 position = trapTile.transform.position;
-		float num;
-		position.y = num = num0;
-		Vector3 vector;
-		trapTile.transform.position = vector = position;
+		position.y += 0.068f;
+		trapTile.transform.position = position;
 		trapTile.transform.parent = allFolder.transform;
 		trapTile.renderer.sortingOrder = renderer.sortingOrder + 1;
 		addProductInfo(trapTile, "TrapTile");
@@ -185,12 +176,9 @@ public class tileProperties : MonoBehaviour
 		newItem.name = RuntimeServices.op_Addition("Teleport", allFolder.transform.childCount + 1);
 		newItem.transform.parent = allFolder.transform;
 		newItem.transform.position = (Vector3)getTileCenter();
-		float num0 = newItem.transform.position.y + -0.033537f;
 		Vector3 position = newItem.transform.position;
-		float num;
-		position.y = num = num0;
-		Vector3 vector;
-		newItem.transform.position = vector = position;
+		position.y -= 0.033537f;
+		newItem.transform.position = position;
 		newItem.renderer.sortingOrder = renderer.sortingOrder + 1;
 		addProductInfo(newItem, "Teleport");
 	}
@@ -235,12 +223,9 @@ public class tileProperties : MonoBehaviour
 		newItem.name = RuntimeServices.op_Addition("Star", allFolder.transform.childCount + 1);
 		newItem.transform.parent = allFolder.transform;
 		newItem.transform.position = (Vector3)getTileCenter();
-		float num0 = newItem.transform.position.y + -0.033537f;
 		Vector3 position = newItem.transform.position;
-		float num;
-		position.y = num = num0;
-		Vector3 vector;
-		newItem.transform.position = vector = position;
+		position.y -= 0.033537f;
+		newItem.transform.position = position;
 		((Transform)newItem.transform.FindChild("star")).gameObject.renderer.sortingOrder = renderer.sortingOrder + 3;
 		((Transform)newItem.transform.FindChild("star_light")).gameObject.renderer.sortingOrder = renderer.sortingOrder + 2;
 		((Transform)newItem.transform.FindChild("characterShadow")).gameObject.renderer.sortingOrder = renderer.sortingOrder + 1;
@@ -249,9 +234,7 @@ public class tileProperties : MonoBehaviour
 	
 	virtual public Vector2 getTileCenter()
 	{
-		Vector2 vector;
-		vector = default(Vector2);
-		vector = (Vector2)transform.position;
+		Vector2 vector = transform.position;
 		// Objects are placed 0.035 units above the tile's pivot.
 		vector.y = vector.y + 0.035f;
 		return vector;
