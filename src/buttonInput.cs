@@ -1,4 +1,3 @@
-using Boo.Lang.Runtime;
 using UnityEngine;
 using System;
 
@@ -156,12 +155,7 @@ public class buttonInput : MonoBehaviour
             if (currentLevel < stageLevelCount)
             {
                 currentLevel++;
-                StartCoroutine_Auto(
-                    GoToScene(
-                        RuntimeServices.op_Addition(
-                            RuntimeServices.op_Addition(
-                                RuntimeServices.op_Addition("s", currentStage), "l"),
-                            currentLevel)));
+                StartCoroutine_Auto(GoToScene("s" + currentStage + "l" + currentLevel));
             }
             else
             {
@@ -262,30 +256,24 @@ public class buttonInput : MonoBehaviour
     public virtual void ModeOnOffButton(GameObject button)
     {
         Animator animator = (Animator) button.GetComponent("Animator");
-        string modeState = PlayerPrefs.GetString(
-            RuntimeServices.op_Addition(button.name, "ModeOn"));
+        string modeState = PlayerPrefs.GetString(button.name + "ModeOn");
         if (modeState == string.Empty)
         {
-            PlayerPrefs.SetString(
-                RuntimeServices.op_Addition(button.name, "ModeOn"), "on");
-            modeState = PlayerPrefs.GetString(
-                RuntimeServices.op_Addition(button.name, "ModeOn"));
+            PlayerPrefs.SetString(button.name + "ModeOn", "on");
+            modeState = PlayerPrefs.GetString(button.name + "ModeOn");
         }
         if (modeState == "on")
         {
-            PlayerPrefs.SetString(
-                RuntimeServices.op_Addition(button.name, "ModeOn"), "off");
+            PlayerPrefs.SetString(button.name + "ModeOn", "off");
         }
         else
         {
             if (modeState == "off")
             {
-                PlayerPrefs.SetString(
-                    RuntimeServices.op_Addition(button.name, "ModeOn"), "on");
+                PlayerPrefs.SetString(button.name + "ModeOn", "on");
             }
         }
-        modeState = PlayerPrefs.GetString(
-            RuntimeServices.op_Addition(button.name, "ModeOn"));
+        modeState = PlayerPrefs.GetString(button.name + "ModeOn");
         bool modeBool = modeState == "on";
         modeOnOffButton mOnOffButton = (modeOnOffButton)
             button.gameObject.GetComponent("modeOnOffButton");

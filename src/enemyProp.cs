@@ -1,5 +1,4 @@
 using Array = UnityScript.Lang.Array;
-using Boo.Lang.Runtime;
 using UnityEngine;
 using System;
 
@@ -57,12 +56,7 @@ public class enemyProp : MonoBehaviour
         {
             return;
         }
-        object o = movingList[currentMovingOrder];
-        if (!(o is GameObject))
-        {
-            o = RuntimeServices.Coerce(o, typeof(GameObject));
-        }
-        GameObject currentTileObject = (GameObject) o;
+        GameObject currentTileObject = (GameObject) movingList[currentMovingOrder];
         tileProperties tProp = (tileProperties)
             currentTileObject.GetComponent("tileProperties");
         StartCoroutine_Auto(UpdateRotation(tProp.getTileCenter()));
@@ -81,12 +75,7 @@ public class enemyProp : MonoBehaviour
         {
             return;
         }
-        object o = movingList[currentMovingOrder];
-        if (!(o is GameObject))
-        {
-            o = RuntimeServices.Coerce(o, typeof(GameObject));
-        }
-        GameObject currentTileObject = (GameObject) o;
+        GameObject currentTileObject = (GameObject) movingList[currentMovingOrder];
         tileProperties tProp = (tileProperties)
             currentTileObject.GetComponent("tileProperties");
         Vector2 direction = tProp.getTileCenter() - (Vector2) transform.position;
@@ -104,12 +93,7 @@ public class enemyProp : MonoBehaviour
                 // Wraps to index 0 after the last tile, making the route a closed loop.
                 currentMovingOrder = 0;
             }
-            object o2 = movingList[currentMovingOrder];
-            if (!(o2 is GameObject))
-            {
-                o2 = RuntimeServices.Coerce(o2, typeof(GameObject));
-            }
-            currentTileObject = (GameObject) o2;
+            currentTileObject = (GameObject) movingList[currentMovingOrder];
             tProp = (tileProperties) currentTileObject.GetComponent("tileProperties");
             StartCoroutine_Auto(UpdateRotation(tProp.getTileCenter()));
         }
@@ -208,8 +192,7 @@ public class enemyProp : MonoBehaviour
     public virtual void AddObjectMoveList(GameObject obj)
     {
         // Appends ":" + name; an empty log takes the name alone.
-        movingLog = string.IsNullOrEmpty(movingLog) ? obj.name : RuntimeServices.op_Addition(
-            movingLog, RuntimeServices.op_Addition(":", obj.name));
+        movingLog = string.IsNullOrEmpty(movingLog) ? obj.name : movingLog + ":" + obj.name;
     }
 
     public virtual void RemoveObjectMoveList(GameObject obj)
@@ -217,12 +200,7 @@ public class enemyProp : MonoBehaviour
         movingList = logToArray(movingLog);
         for (int i = 0; i < movingList.length; i++)
         {
-            object o = movingList[i];
-            if (!(o is GameObject))
-            {
-                o = RuntimeServices.Coerce(o, typeof(GameObject));
-            }
-            GameObject currentObj = (GameObject) o;
+            GameObject currentObj = (GameObject) movingList[i];
             // Removes every tile with the matching name.
             if (currentObj.name == obj.name)
             {
@@ -253,35 +231,15 @@ public class enemyProp : MonoBehaviour
             Vector2 second = default(Vector2);
             for (int i = 1; i < movingList.length; i++)
             {
-                object o = movingList[i - 1];
-                if (!(o is GameObject))
-                {
-                    o = RuntimeServices.Coerce(o, typeof(GameObject));
-                }
-                firsObj = (GameObject) o;
-                object o2 = movingList[i];
-                if (!(o2 is GameObject))
-                {
-                    o2 = RuntimeServices.Coerce(o2, typeof(GameObject));
-                }
-                secObj = (GameObject) o2;
+                firsObj = (GameObject) movingList[i - 1];
+                secObj = (GameObject) movingList[i];
                 first = (Vector2) firsObj.transform.position;
                 second = (Vector2) secObj.transform.position;
                 Gizmos.color = Color.red;
                 Gizmos.DrawLine(first, second);
             }
-            object o3 = movingList[movingList.length - 1];
-            if (!(o3 is GameObject))
-            {
-                o3 = RuntimeServices.Coerce(o3, typeof(GameObject));
-            }
-            firsObj = (GameObject) o3;
-            object o4 = movingList[0];
-            if (!(o4 is GameObject))
-            {
-                o4 = RuntimeServices.Coerce(o4, typeof(GameObject));
-            }
-            secObj = (GameObject) o4;
+            firsObj = (GameObject) movingList[movingList.length - 1];
+            secObj = (GameObject) movingList[0];
             first = (Vector2) firsObj.transform.position;
             second = (Vector2) secObj.transform.position;
             Gizmos.DrawLine(first, second);
@@ -296,17 +254,11 @@ public class enemyProp : MonoBehaviour
     public virtual Array logToArray(string log)
     {
         // Splits on ':' only.
-        var logArray = (Array) (System.Array) log.Split(new[] { ":"[0] });
+        Array logArray = log.Split(':');
         var newArray = new Array();
         for (int i = 0; i < logArray.length; i++)
         {
-            Array array = newArray;
-            object o = logArray[i];
-            if (!(o is string))
-            {
-                o = RuntimeServices.Coerce(o, typeof(string));
-            }
-            array.push(GameObject.Find((string) o));
+            newArray.push(GameObject.Find((string) logArray[i]));
         }
         return newArray;
     }
@@ -316,12 +268,7 @@ public class enemyProp : MonoBehaviour
         var getArrayItems = new Array();
         for (int i = 0; i < arr.length; i++)
         {
-            object o = arr[i];
-            if (!(o is GameObject))
-            {
-                o = RuntimeServices.Coerce(o, typeof(GameObject));
-            }
-            GameObject currentObj = (GameObject) o;
+            GameObject currentObj = (GameObject) arr[i];
             getArrayItems.push(currentObj.name);
         }
         return getArrayItems.join(":");

@@ -1,4 +1,3 @@
-using Boo.Lang.Runtime;
 using UnityEngine;
 using System;
 
@@ -108,10 +107,7 @@ public class gameSystem : MonoBehaviour
     /// </summary>
     public virtual string LevelKey(int level)
     {
-        return RuntimeServices.op_Addition(
-            RuntimeServices.op_Addition(
-                RuntimeServices.op_Addition("s", buttonInput.currentStage), "l"),
-            level);
+        return "s" + buttonInput.currentStage + "l" + level;
     }
 
     public virtual void Main()

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
 
 [Serializable]
 public class screenOverBlack : MonoBehaviour
@@ -37,8 +36,8 @@ public class screenOverBlack : MonoBehaviour
 		transform.localPosition = new Vector3(0f, 0f, 11f);
 		// Scales the 0.01-unit sprite to 6 x 10.24 world units.
 		transform.localScale = (Vector3)new Vector2(600f, 1024f);
-		Debug.Log(RuntimeServices.op_Addition("Position: ", transform.position));
-		Debug.Log(RuntimeServices.op_Addition("Size: ", (Vector2)new Vector2(renderer.bounds.size.x, renderer.bounds.size.y)));
+		Debug.Log("Position: " + transform.position);
+		Debug.Log("Size: " + new Vector2(renderer.bounds.size.x, renderer.bounds.size.y));
 	}
 	
 	virtual public Texture createBlackTexture()

@@ -1,7 +1,5 @@
 using System;
-using System.Collections;
 using UnityEngine;
-using Boo.Lang.Runtime;
 
 [Serializable]
 public class tileProperties : MonoBehaviour
@@ -141,39 +139,25 @@ public class tileProperties : MonoBehaviour
 			allFolder = new GameObject();
 			allFolder.name = "AllTeleports";
 		}
-		GameObject newItem = null;
 		// Once two teleports exist, a third placement clears them all and starts a new pair.
 		if (allFolder.transform.childCount > 1)
 		{
 			UnityScript.Lang.Array array = new UnityScript.Lang.Array();
-			IEnumerator enumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(allFolder.transform);
-			while (enumerator.MoveNext())
+			foreach (Transform t in allFolder.transform)
 			{
-				object current = enumerator.Current;
-				if (!(current is Transform))
-				{
-					current = RuntimeServices.Coerce(current, typeof(Transform));
-				}
-				Transform t = (Transform)current;
-				array.push(((Component)t).gameObject);
-				UnityScript.Lang.UnityRuntimeServices.Update(enumerator, (object)t);
+				array.push(t.gameObject);
 			}
 			for (int index = 0; index < array.length; index++)
 			{
-				object element = array[index];
-				if (!(element is GameObject))
-				{
-					element = RuntimeServices.Coerce(element, typeof(GameObject));
-				}
-				GameObject obj = (GameObject)element;
+				GameObject obj = (GameObject)array[index];
 				// Immediate destruction is needed so childCount is already zero when the new
 				// teleport is named below.
 				UnityEngine.Object.DestroyImmediate(obj, true);
 			}
 		}
-		newItem = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Teleport"), transform.position, Quaternion.identity);
+		GameObject newItem = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Teleport"), transform.position, Quaternion.identity);
 		// Numbered before it is parented, so the first one is Teleport1.
-		newItem.name = RuntimeServices.op_Addition("Teleport", allFolder.transform.childCount + 1);
+		newItem.name = "Teleport" + (allFolder.transform.childCount + 1);
 		newItem.transform.parent = allFolder.transform;
 		newItem.transform.position = (Vector3)getTileCenter();
 		Vector3 position = newItem.transform.position;
@@ -191,36 +175,22 @@ public class tileProperties : MonoBehaviour
 			allFolder = new GameObject();
 			allFolder.name = "AllStars";
 		}
-		GameObject newItem = null;
 		// Stars allow three; a fourth placement clears the set.
 		if (allFolder.transform.childCount > 2)
 		{
 			UnityScript.Lang.Array array = new UnityScript.Lang.Array();
-			IEnumerator enumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(allFolder.transform);
-			while (enumerator.MoveNext())
+			foreach (Transform t in allFolder.transform)
 			{
-				object current = enumerator.Current;
-				if (!(current is Transform))
-				{
-					current = RuntimeServices.Coerce(current, typeof(Transform));
-				}
-				Transform t = (Transform)current;
-				array.push(((Component)t).gameObject);
-				UnityScript.Lang.UnityRuntimeServices.Update(enumerator, (object)t);
+				array.push(t.gameObject);
 			}
 			for (int index = 0; index < array.length; index++)
 			{
-				object element = array[index];
-				if (!(element is GameObject))
-				{
-					element = RuntimeServices.Coerce(element, typeof(GameObject));
-				}
-				GameObject obj = (GameObject)element;
+				GameObject obj = (GameObject)array[index];
 				UnityEngine.Object.DestroyImmediate(obj, true);
 			}
 		}
-		newItem = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Star"), transform.position, Quaternion.identity);
-		newItem.name = RuntimeServices.op_Addition("Star", allFolder.transform.childCount + 1);
+		GameObject newItem = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Star"), transform.position, Quaternion.identity);
+		newItem.name = "Star" + (allFolder.transform.childCount + 1);
 		newItem.transform.parent = allFolder.transform;
 		newItem.transform.position = (Vector3)getTileCenter();
 		Vector3 position = newItem.transform.position;

@@ -1,6 +1,7 @@
 // Stand-in for Unity 4's UnityEngine (not the real engine): engine services and plain components.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 
 namespace UnityEngine
@@ -259,6 +260,6 @@ namespace UnityEngine
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
 
-        static string Text(object o) => o is null ? "Null" : Boo.Lang.Runtime.RuntimeServices.Text(o);
+        static string Text(object o) => o is null ? "Null" : o is IFormattable f ? f.ToString(null, CultureInfo.InvariantCulture) : o.ToString();
     }
 }
