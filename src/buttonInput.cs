@@ -303,9 +303,9 @@ public class buttonInput : MonoBehaviour
         Application.LoadLevel(Application.loadedLevel - 1);
     }
 
-    public virtual void OpenLink(string linkAdresse)
+    public virtual void OpenLink(string linkAddress)
     {
-        Application.OpenURL(linkAdresse);
+        Application.OpenURL(linkAddress);
     }
 
     /// <summary>

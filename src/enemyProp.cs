@@ -265,13 +265,13 @@ public class enemyProp : MonoBehaviour
 
     public virtual string arrayToLog(Array arr)
     {
-        var getArrayItems = new Array();
+        var itemNames = new Array();
         for (int i = 0; i < arr.length; i++)
         {
             GameObject currentObj = (GameObject) arr[i];
-            getArrayItems.push(currentObj.name);
+            itemNames.push(currentObj.name);
         }
-        return getArrayItems.join(":");
+        return itemNames.join(":");
     }
 
     public virtual void Main()

@@ -19,13 +19,12 @@ using UnityEngine;
 		spriteAnim = (Animator)transform.FindChild("levelButtonSprite").GetComponent("Animator");
 		anim = (Animator)gameObject.GetComponent("Animator");
 		
-		string arg;
-		arg = "s"+stage+"l"+level;
-		bool hasKey = PlayerPrefs.HasKey(arg);
+		string levelKey = "s"+stage+"l"+level;
+		bool hasKey = PlayerPrefs.HasKey(levelKey);
 		if(hasKey) //make lock sytem
 		{
 			Debug.Log(hasKey);
-			int star = PlayerPrefs.GetInt(arg);
+			int star = PlayerPrefs.GetInt(levelKey);
 			spriteAnim.SetInteger("mode", star);
 			locked = false;
 		}
@@ -35,7 +34,7 @@ using UnityEngine;
 			// stays unlocked afterwards.
 			if(level == 1)
 			{
-				PlayerPrefs.SetInt(arg, 0);
+				PlayerPrefs.SetInt(levelKey, 0);
 				spriteAnim.SetInteger("mode", 0);
 				locked = false;
 			}

@@ -45,10 +45,10 @@ using UnityEngine;
 		
 		//Find Max Level And Move the start page
 		var maxLevelNum = PlayerPrefs.GetInt("maxCompleteLevel", 0);
-		float maxPageNum = levelEditor.pageCountLimit;
+		float levelsPerPage = levelEditor.pageCountLimit;
 		// Float division: 45 completed levels at 30 per page gives 1.5, opening page 2; exactly 30
 		// gives 1 and stays on page 1.
-		float maxPage = maxLevelNum / maxPageNum;
+		float maxPage = maxLevelNum / levelsPerPage;
 		maxPage = Mathf.Clamp(maxPage, 0, totalPage);
 		Debug.Log("Max Level "+maxLevelNum);
 		

@@ -98,10 +98,10 @@ public class playerProp : MonoBehaviour {
 		Vector2 pos = transform.position;
 		Vector2 rightCorner = Camera.main.camera.ScreenToWorldPoint (new Vector2 (Screen.width, Screen.height)) - Camera.main.camera.transform.position;
 		
-		Vector2 leftBorder = new Vector2 (Camera.main.camera.transform.position.x+rightCorner.x, Camera.main.camera.transform.position.y+rightCorner.y); // Up-Right
-		Vector2 rightBorder = new Vector2 (Camera.main.camera.transform.position.x-rightCorner.x, Camera.main.camera.transform.position.y-rightCorner.y); // Down-Left
+		Vector2 upRightBorder = new Vector2 (Camera.main.camera.transform.position.x+rightCorner.x, Camera.main.camera.transform.position.y+rightCorner.y);
+		Vector2 downLeftBorder = new Vector2 (Camera.main.camera.transform.position.x-rightCorner.x, Camera.main.camera.transform.position.y-rightCorner.y);
 		
-		return !(pos.x < rightBorder.x || pos.y < rightBorder.y || pos.x > leftBorder.x || pos.y > leftBorder.y);
+		return !(pos.x < downLeftBorder.x || pos.y < downLeftBorder.y || pos.x > upRightBorder.x || pos.y > upRightBorder.y);
 	}
 
 	public virtual void OnTriggerEnter2D (Collider2D col) {
@@ -388,8 +388,8 @@ public class playerProp : MonoBehaviour {
 	// Starts the short ray just past the ball's collider edge, so the tile is found rather than
 	// the ball's own collider.
 	var dist=((BoxCollider2D)this.GetComponent("BoxCollider2D")).size.x+0.1f;
-	var newDir1=(Vector2)transform.position+(dist*dir);
-	var hitObj=rc.newRayCast(newDir1,dir,0.1f,256);	
+	var rayStart=(Vector2)transform.position+(dist*dir);
+	var hitObj=rc.newRayCast(rayStart,dir,0.1f,256);	
 	
 	if(hitObj.collider!=null){
 		animObj.renderer.sortingOrder=hitObj.collider.gameObject.renderer.sortingOrder+2;
@@ -471,8 +471,8 @@ public class playerProp : MonoBehaviour {
 	public virtual float pixelToWorld (float pixel) {
 		var Cam=Camera.main.camera;
 		var camSize=Camera.main.camera.orthographicSize;
-		var worldScreenHeight = camSize * 2 / Cam.pixelHeight;
-		return worldScreenHeight*pixel;
+		var worldUnit = camSize * 2 / Cam.pixelHeight;
+		return worldUnit*pixel;
 	}
 
 	public virtual void Main () {

@@ -25,8 +25,8 @@ public class poolSystem : MonoBehaviour {
 	}
 	public virtual GameObject getPoolObject (string objTag){
 	var lastObjectWithTag=(GameObject)null;
-	for(var obj=0;obj<objects.length;obj++){
-	var currentObj=(GameObject)objects[obj];
+	for(var i=0;i<objects.length;i++){
+	var currentObj=(GameObject)objects[i];
 	
 	if(currentObj.tag==objTag){
 	
