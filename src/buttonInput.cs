@@ -315,13 +315,13 @@ public class buttonInput : MonoBehaviour
     public virtual GameObject buttonControl()
     {
         // Mask value 24576 selects layers 13 and 14.
-        LayerMask layerMask = (LayerMask) 24576;
+        LayerMask layerMask = 24576;
         for (int i = 0; i < Input.touchCount; i++)
         {
             Vector2 inPosition = default(Vector2);
             RaycastHit2D raycastHit = default(RaycastHit2D);
             Animator buttonAnimator = null;
-            inPosition = (Vector2) camera.ScreenToWorldPoint(Input.GetTouch(i).position);
+            inPosition = camera.ScreenToWorldPoint(Input.GetTouch(i).position);
             // A zero-length ray acts as a point test at the touch position.
             raycastHit = Physics2D.Raycast(inPosition, Vector2.up, 0, layerMask.value);
             Debug.DrawRay(inPosition, Vector2.up, Color.green, 1);

@@ -11,7 +11,7 @@ public class cameraProp : MonoBehaviour
 
     public virtual void Start()
     {
-        lockPosition = (Vector2) transform.position;
+        lockPosition = transform.position;
     }
 
     public virtual void Update()

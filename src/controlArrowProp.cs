@@ -31,8 +31,7 @@ public class controlArrowProp : MonoBehaviour
     public virtual void Start()
     {
         gInput = (gameInput)
-            ((Transform) GameObject.Find("GameInput").transform)
-            .GetComponent("gameInput");
+            GameObject.Find("GameInput").transform.GetComponent("gameInput");
         sr = (SpriteRenderer) gameObject.GetComponent("SpriteRenderer");
         pObj = GameObject.Find("Player");
     }

@@ -41,11 +41,11 @@ public class enemyProp : MonoBehaviour
 
     public virtual void Start()
     {
-        animObj = ((Transform) transform.FindChild("enemyAni")).gameObject;
-        shadowObj = ((Transform) transform.FindChild("characterShadow")).gameObject;
-        collObj = (BoxCollider2D) ((Transform) transform).GetComponent("BoxCollider2D");
+        animObj = transform.FindChild("enemyAni").gameObject;
+        shadowObj = transform.FindChild("characterShadow").gameObject;
+        collObj = (BoxCollider2D) transform.GetComponent("BoxCollider2D");
         anim = (Animator) animObj.GetComponent("Animator");
-        rc = (rayCasting) ((Transform) transform).GetComponent("rayCasting");
+        rc = (rayCasting) transform.GetComponent("rayCasting");
         // Names are resolved with GameObject.Find, so the listed tiles must be active in the
         // scene.
         movingList = logToArray(movingLog);
@@ -82,11 +82,11 @@ public class enemyProp : MonoBehaviour
         direction = direction.normalized;
         // Moves a fixed 0.01 units per frame, so speed depends on frame rate.
         transform.position = transform.position + (Vector3) (speed * direction);
-        float distance = Vector2.Distance((Vector2) transform.position, tProp.getTileCenter());
+        float distance = Vector2.Distance(transform.position, tProp.getTileCenter());
         // Snaps to the tile center once closer than one step, so it never overshoots.
         if (!(distance >= speed))
         {
-            transform.position = (Vector3) tProp.getTileCenter();
+            transform.position = tProp.getTileCenter();
             currentMovingOrder++;
             if (currentMovingOrder >= movingList.length)
             {
@@ -116,13 +116,13 @@ public class enemyProp : MonoBehaviour
         // the tile underneath.
         float len = collObj.size.x + 0.1f;
         var pos = (Vector2) (transform.position + (Vector3) (len * dir));
-        var hit = rc.newRayCast(pos, dir, 0.1f, (LayerMask) 256);
+        var hit = rc.newRayCast(pos, dir, 0.1f, 256);
         if (hit.collider != null)
         {
             // Sprite sits two above the tile under it and the shadow one above, so the shadow
             // stays between.
             animObj.renderer.sortingOrder =
-                ((Component) hit.collider).gameObject.renderer.sortingOrder + 2;
+                hit.collider.gameObject.renderer.sortingOrder + 2;
             shadowObj.renderer.sortingOrder = animObj.renderer.sortingOrder - 1;
         }
     }
@@ -131,10 +131,10 @@ public class enemyProp : MonoBehaviour
     {
         Vector2 dir = -Vector2.up;
         var pos = (Vector2) transform.position;
-        var hit = rc.newRayCast(pos, dir, 0.1f, (LayerMask) 256);
+        var hit = rc.newRayCast(pos, dir, 0.1f, 256);
         if (hit.collider != null)
         {
-            return ((Component) hit.collider).gameObject;
+            return hit.collider.gameObject;
         }
         return null;
     }
@@ -204,7 +204,7 @@ public class enemyProp : MonoBehaviour
             // Removes every tile with the matching name.
             if (currentObj.name == obj.name)
             {
-                ((System.Collections.CollectionBase) movingList).RemoveAt(i);
+                movingList.RemoveAt(i);
                 i--;
             }
         }
@@ -233,15 +233,15 @@ public class enemyProp : MonoBehaviour
             {
                 firsObj = (GameObject) movingList[i - 1];
                 secObj = (GameObject) movingList[i];
-                first = (Vector2) firsObj.transform.position;
-                second = (Vector2) secObj.transform.position;
+                first = firsObj.transform.position;
+                second = secObj.transform.position;
                 Gizmos.color = Color.red;
                 Gizmos.DrawLine(first, second);
             }
             firsObj = (GameObject) movingList[movingList.length - 1];
             secObj = (GameObject) movingList[0];
-            first = (Vector2) firsObj.transform.position;
-            second = (Vector2) secObj.transform.position;
+            first = firsObj.transform.position;
+            second = secObj.transform.position;
             Gizmos.DrawLine(first, second);
         }
     }

@@ -159,7 +159,7 @@ public class playerProp : MonoBehaviour {
 	/// none pressed it returns zero.
 	/// </summary>
 	public virtual Vector2 TranslateInputToVector () {
-		Vector2 dir = (Vector2)new Vector2();
+		Vector2 dir = new Vector2();
 	if (gInput.onPressUp()) {
 		dir = Vector2.up;
 	} else if (gInput.onPressDown()) {

@@ -24,7 +24,7 @@ public class poolSystem : MonoBehaviour {
 	}
 	}
 	public virtual GameObject getPoolObject (string objTag){
-	var lastObjectWithTag=(GameObject)null;
+	GameObject lastObjectWithTag=null;
 	for(var i=0;i<objects.length;i++){
 	var currentObj=(GameObject)objects[i];
 	

@@ -26,16 +26,16 @@ public class screenOverBlack : MonoBehaviour
 		// Starts heading toward transparent; alpha begins at 0, so nothing shows until FadeIn or
 		// FadeInTo is called.
 		fadeDir = -1;
-		boxColl = ((BoxCollider2D)gameObject.AddComponent("BoxCollider2D"));
+		boxColl = (BoxCollider2D)gameObject.AddComponent("BoxCollider2D");
 		boxColl.size = getScreenSize();
 		fadeOutTexture = (Texture2D)createBlackTexture();
-		sr = ((SpriteRenderer)gameObject.AddComponent("SpriteRenderer"));
-		Sprite sprite = (Sprite)Sprite.Create((Texture2D)fadeOutTexture, new Rect(0f, 0f, 1f, 1f), new Vector2(0.5f, 0.5f), 100f);
+		sr = (SpriteRenderer)gameObject.AddComponent("SpriteRenderer");
+		Sprite sprite = Sprite.Create(fadeOutTexture, new Rect(0f, 0f, 1f, 1f), new Vector2(0.5f, 0.5f), 100f);
 		sr.sprite = sprite;
 		renderer.sortingOrder = sortingOrder;
 		transform.localPosition = new Vector3(0f, 0f, 11f);
 		// Scales the 0.01-unit sprite to 6 x 10.24 world units.
-		transform.localScale = (Vector3)new Vector2(600f, 1024f);
+		transform.localScale = new Vector2(600f, 1024f);
 		Debug.Log("Position: " + transform.position);
 		Debug.Log("Size: " + new Vector2(renderer.bounds.size.x, renderer.bounds.size.y));
 	}

@@ -20,7 +20,7 @@ public class springLockPos : MonoBehaviour
 	
 	virtual public void Start()
 	{
-		targetPos = originalPos = (Vector2)transform.position;
+		targetPos = originalPos = transform.position;
 	}
 	
 	virtual public void Update()
@@ -37,7 +37,7 @@ public class springLockPos : MonoBehaviour
 	virtual public void moveToTarget(Vector2 sPos, Vector2 tPos)
 	{
 		// Jumps to the start point, then springs toward the new target.
-		transform.position = (Vector3)sPos;
+		transform.position = sPos;
 		targetPos = tPos;
 	}
 	

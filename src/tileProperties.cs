@@ -21,16 +21,16 @@ public class tileProperties : MonoBehaviour
 		GameObject player = GameObject.Find("Player");
 		if (player != null)
 		{
-			player.transform.position = (Vector3)getTileCenter();
+			player.transform.position = getTileCenter();
 		}
 		else
 		{
 			// The name is set after creation so the next Find above reuses this instance.
 			player = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Player"), transform.position, Quaternion.identity);
-			player.transform.position = (Vector3)getTileCenter();
+			player.transform.position = getTileCenter();
 			player.name = "Player";
-			GameObject ani = ((Transform)player.transform.FindChild("playerAni")).gameObject;
-			GameObject shadow = ((Transform)player.transform.FindChild("characterShadow")).gameObject;
+			GameObject ani = player.transform.FindChild("playerAni").gameObject;
+			GameObject shadow = player.transform.FindChild("characterShadow").gameObject;
 			// The character draws above the tile and the shadow sits between them.
 			ani.renderer.sortingOrder = renderer.sortingOrder + 2;
 			shadow.renderer.sortingOrder = ani.renderer.sortingOrder - 1;
@@ -40,7 +40,7 @@ public class tileProperties : MonoBehaviour
 	virtual public void SetWallTile()
 	{
 		GameObject wall = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Wall"), transform.position, Quaternion.identity);
-		wall.transform.position = (Vector3)getTileCenter();
+		wall.transform.position = getTileCenter();
 		// Small upward nudge on top of the tile-center offset, matched for boxes below.
 		Vector3 position = wall.transform.position;
 		position.y += 0.018f;
@@ -53,7 +53,7 @@ public class tileProperties : MonoBehaviour
 	virtual public void SetWoodenBoxTile()
 	{
 		GameObject box = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("WoodenBox"), transform.position, Quaternion.identity);
-		box.transform.position = (Vector3)getTileCenter();
+		box.transform.position = getTileCenter();
 		Vector3 position = box.transform.position;
 		position.y += 0.018f;
 		box.transform.position = position;
@@ -69,26 +69,26 @@ public class tileProperties : MonoBehaviour
 		vector.y = renderer.bounds.max.y;
 		if (home != null)
 		{
-			home.transform.position = (Vector3)vector;
+			home.transform.position = vector;
 		}
 		else
 		{
-			home = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("ExitHome"), (Vector3)vector, Quaternion.identity);
+			home = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("ExitHome"), vector, Quaternion.identity);
 			home.name = "ExitHome";
-			home.transform.position = (Vector3)vector;
+			home.transform.position = vector;
 		}
 	}
 	
 	virtual public void SetEnemy01Tile()
 	{
 		GameObject enemy = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Enemy01"), transform.position, Quaternion.identity);
-		enemy.transform.position = (Vector3)getTileCenter();
+		enemy.transform.position = getTileCenter();
 		enemy.name = "Enemy01";
 		enemyProp prop = (enemyProp)enemy.GetComponent("enemyProp");
 		// The enemy is given the name of the tile it was placed on.
 		prop.movingLog = gameObject.name;
-		GameObject ani = ((Transform)enemy.transform.FindChild("enemyAni")).gameObject;
-		GameObject shadow = ((Transform)enemy.transform.FindChild("characterShadow")).gameObject;
+		GameObject ani = enemy.transform.FindChild("enemyAni").gameObject;
+		GameObject shadow = enemy.transform.FindChild("characterShadow").gameObject;
 		ani.renderer.sortingOrder = renderer.sortingOrder + 2;
 		shadow.renderer.sortingOrder = ani.renderer.sortingOrder - 1;
 	}
@@ -103,7 +103,7 @@ public class tileProperties : MonoBehaviour
 			allFolder.name = "AllTraps";
 		}
 		GameObject trapTile = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("TrapTile"), transform.position, Quaternion.identity);
-		trapTile.transform.position = (Vector3)getTileCenter();
+		trapTile.transform.position = getTileCenter();
 		Vector3 position = trapTile.transform.position;
 		position.y += 0.068f;
 		trapTile.transform.position = position;
@@ -118,13 +118,13 @@ public class tileProperties : MonoBehaviour
 		GameObject button = GameObject.Find("TrapButtonTile");
 		if (button != null)
 		{
-			button.transform.position = (Vector3)getTileCenter();
+			button.transform.position = getTileCenter();
 			button.renderer.sortingOrder = renderer.sortingOrder + 1;
 		}
 		else
 		{
 			button = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("TrapButtonTile"), transform.position, Quaternion.identity);
-			button.transform.position = (Vector3)getTileCenter();
+			button.transform.position = getTileCenter();
 			button.name = "TrapButtonTile";
 			button.renderer.sortingOrder = renderer.sortingOrder + 1;
 			addProductInfo(button, "TrapButtonTile");
@@ -159,7 +159,7 @@ public class tileProperties : MonoBehaviour
 		// Numbered before it is parented, so the first one is Teleport1.
 		newItem.name = "Teleport" + (allFolder.transform.childCount + 1);
 		newItem.transform.parent = allFolder.transform;
-		newItem.transform.position = (Vector3)getTileCenter();
+		newItem.transform.position = getTileCenter();
 		Vector3 position = newItem.transform.position;
 		position.y -= 0.033537f;
 		newItem.transform.position = position;
@@ -192,13 +192,13 @@ public class tileProperties : MonoBehaviour
 		GameObject newItem = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Star"), transform.position, Quaternion.identity);
 		newItem.name = "Star" + (allFolder.transform.childCount + 1);
 		newItem.transform.parent = allFolder.transform;
-		newItem.transform.position = (Vector3)getTileCenter();
+		newItem.transform.position = getTileCenter();
 		Vector3 position = newItem.transform.position;
 		position.y -= 0.033537f;
 		newItem.transform.position = position;
-		((Transform)newItem.transform.FindChild("star")).gameObject.renderer.sortingOrder = renderer.sortingOrder + 3;
-		((Transform)newItem.transform.FindChild("star_light")).gameObject.renderer.sortingOrder = renderer.sortingOrder + 2;
-		((Transform)newItem.transform.FindChild("characterShadow")).gameObject.renderer.sortingOrder = renderer.sortingOrder + 1;
+		newItem.transform.FindChild("star").gameObject.renderer.sortingOrder = renderer.sortingOrder + 3;
+		newItem.transform.FindChild("star_light").gameObject.renderer.sortingOrder = renderer.sortingOrder + 2;
+		newItem.transform.FindChild("characterShadow").gameObject.renderer.sortingOrder = renderer.sortingOrder + 1;
 		addProductInfo(newItem, "Star");
 	}
 	
@@ -215,7 +215,7 @@ public class tileProperties : MonoBehaviour
 		productInfo prop = (productInfo)obj.GetComponent("productInfo");
 		if (prop == null)
 		{
-			prop = ((productInfo)obj.AddComponent("productInfo"));
+			prop = (productInfo)obj.AddComponent("productInfo");
 		}
 		// Records the source tile and prefab name, reusing an existing productInfo if one is
 		// present.
