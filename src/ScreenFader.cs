@@ -42,18 +42,16 @@ public class ScreenFader : MonoBehaviour
         // alpha 1.
         if (!(alpha == 0 && fadeDir == -1))
         {
-            if (!(alpha >= 0.0001f) && fadeDir == -1)
+            if (alpha < 0.0001f && fadeDir == -1)
             {
                 alpha = 0f;
             }
-            {
-                // At speed 0.8 a full fade from 1 to 0 takes about 1.25 seconds of frames.
-                alpha += fadeDir * speed * Time.deltaTime;
-                alpha = Mathf.Clamp01(alpha);
-                GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, alpha);
-                GUI.depth = drawDepth;
-                GUI.DrawTexture(new Rect(0f, 0f, Screen.width, Screen.height), fadeOutTexture);
-            }
+            // At speed 0.8 a full fade from 1 to 0 takes about 1.25 seconds of frames.
+            alpha += fadeDir * speed * Time.deltaTime;
+            alpha = Mathf.Clamp01(alpha);
+            GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, alpha);
+            GUI.depth = drawDepth;
+            GUI.DrawTexture(new Rect(0f, 0f, Screen.width, Screen.height), fadeOutTexture);
         }
     }
 

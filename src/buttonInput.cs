@@ -318,12 +318,9 @@ public class buttonInput : MonoBehaviour
         LayerMask layerMask = 24576;
         for (int i = 0; i < Input.touchCount; i++)
         {
-            Vector2 inPosition = default(Vector2);
-            RaycastHit2D raycastHit = default(RaycastHit2D);
-            Animator buttonAnimator = null;
-            inPosition = camera.ScreenToWorldPoint(Input.GetTouch(i).position);
+            Vector2 inPosition = camera.ScreenToWorldPoint(Input.GetTouch(i).position);
             // A zero-length ray acts as a point test at the touch position.
-            raycastHit = Physics2D.Raycast(inPosition, Vector2.up, 0, layerMask.value);
+            RaycastHit2D raycastHit = Physics2D.Raycast(inPosition, Vector2.up, 0, layerMask.value);
             Debug.DrawRay(inPosition, Vector2.up, Color.green, 1);
             if (Input.GetTouch(i).phase == TouchPhase.Began)
             {
@@ -341,7 +338,7 @@ public class buttonInput : MonoBehaviour
             {
                 return null;
             }
-            buttonAnimator = (Animator) beganObject.GetComponent(typeof(Animator));
+            Animator buttonAnimator = (Animator) beganObject.GetComponent(typeof(Animator));
             if (buttonAnimator == null)
             {
                 return null;

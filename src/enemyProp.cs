@@ -84,7 +84,7 @@ public class enemyProp : MonoBehaviour
         transform.position = transform.position + (Vector3) (speed * direction);
         float distance = Vector2.Distance(transform.position, tProp.getTileCenter());
         // Snaps to the tile center once closer than one step, so it never overshoots.
-        if (!(distance >= speed))
+        if (distance < speed)
         {
             transform.position = tProp.getTileCenter();
             currentMovingOrder++;
@@ -147,9 +147,9 @@ public class enemyProp : MonoBehaviour
     {
         Vector2 dist = targetPos - (Vector2) transform.position;
         // Equal |x| and |y| fall through both tests and leave the animation unchanged.
-        if (!(Mathf.Abs(dist.x) >= Mathf.Abs(dist.y)))
+        if (Mathf.Abs(dist.x) < Mathf.Abs(dist.y))
         {
-            if (!(dist.y >= 0))
+            if (dist.y < 0)
             {
                 anim.SetInteger("direction", 2);
                 yield return new WaitForSeconds(0);
@@ -165,10 +165,10 @@ public class enemyProp : MonoBehaviour
         }
         else
         {
-            if (!(Mathf.Abs(dist.x) <= Mathf.Abs(dist.y)))
+            if (Mathf.Abs(dist.x) > Mathf.Abs(dist.y))
             {
                 anim.SetInteger("direction", 0);
-                if (!(dist.x >= 0))
+                if (dist.x < 0)
                 {
                     Vector3 localScale2 = transform.localScale;
                     localScale2.x = -1;
@@ -177,7 +177,7 @@ public class enemyProp : MonoBehaviour
                 }
                 else
                 {
-                    if (!(dist.x <= 0))
+                    if (dist.x > 0)
                     {
                         Vector3 localScale3 = transform.localScale;
                         localScale3.x = 1;

@@ -24,7 +24,7 @@ public class suicideTime : MonoBehaviour
 		}
 		// Deactivates once the time goes past lifeTime. The timer is reset so the object counts
 		// again from zero when reactivated.
-		if (!(currentTime <= lifeTime))
+		if (currentTime > lifeTime)
 		{
 			gameObject.SetActive(false);
 			currentTime = 0;
