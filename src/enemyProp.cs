@@ -170,18 +170,18 @@ public class enemyProp : MonoBehaviour
                 anim.SetInteger("direction", 0);
                 if (dist.x < 0)
                 {
-                    Vector3 localScale2 = transform.localScale;
-                    localScale2.x = -1;
-                    transform.localScale = localScale2;
+                    Vector3 localScale = transform.localScale;
+                    localScale.x = -1;
+                    transform.localScale = localScale;
                     yield return new WaitForSeconds(0);
                 }
                 else
                 {
                     if (dist.x > 0)
                     {
-                        Vector3 localScale3 = transform.localScale;
-                        localScale3.x = 1;
-                        transform.localScale = localScale3;
+                        Vector3 localScale = transform.localScale;
+                        localScale.x = 1;
+                        transform.localScale = localScale;
                         yield return new WaitForSeconds(0);
                     }
                 }
